@@ -1,0 +1,4 @@
+public class AnalyticsEventStartSession : AnalyticsEventBase
+{
+    public override string EventName { get { return "Session_Start"; } }
+}
