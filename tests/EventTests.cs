@@ -40,7 +40,7 @@ public class EventTests
         Assert.Equal("", (string)Named(_scene.Send(IronSourceManager.ShowRewardedVideo, 2), "RV_Completed")["TriggeredBy"]);
 
         var appsFlyer = AppsflyerExecuter.instance.SentEvents.TakeLast(6).ToList();
-        Assert.Equal(new[] { "Interstitial Shown", "Interstitial_clicked", "RV_shown", "RV_completed", "RV_shown", "RV_completed" },
+        Assert.Equal(new[] { "Interstitial_shown", "Interstitial_clicked", "RV_shown", "RV_completed", "RV_shown", "RV_completed" },
             appsFlyer.Select(sent => sent.Key));
         Assert.Equal(number.ToString(), appsFlyer[1].Value["Interstitial_Number"]);
         Assert.Equal((string)shown["PlayerLevel"], appsFlyer[0].Value["Player_Level"]);
@@ -83,6 +83,8 @@ public class EventTests
         Assert.Equal("Settings", (string)closed["TriggeredBy"]);
         Assert.True((bool)opened["IsPushed"]);
         Assert.Equal((int)opened["popupNumber"] + 1, (int)next["popupNumber"]);
+        JToken purchased = Named(_scene.Send(() => AnalyticsManager.SendEvent(new AnalyticsEventPopupClosed { PopupActionTaken = "Purchased" })), "Popup_Closed");
+        Assert.Equal("Purchased", (string)purchased["PopupActionTaken"]);
     }
 
     [Fact]

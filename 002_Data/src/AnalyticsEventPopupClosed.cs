@@ -17,7 +17,7 @@ public class AnalyticsEventPopupClosed : AnalyticsEventBase
         {
             Dictionary<string, object> data = base.Data;
             data.Add("popupNumber", popupNumber);
-            data.Add("PopupActionTaken", "Opened");
+            data.Add("PopupActionTaken", PopupActionTaken);
             data.Add("CurrentSale", CurrentSale);
             data.Add("TriggeredBy", TriggeredBy);
             return data;

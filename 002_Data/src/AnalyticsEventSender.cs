@@ -74,11 +74,11 @@ public class AnalyticsEventSender : MonoSingleton<AnalyticsEventSender>
         yield return www.WaitForWww(_timeout);
         if (!www.isDone)
         {
+            www.Dispose();
             if (retryAttempt >= _maxRetryAmount)
             {
                 yield break;
             }
-            www.Dispose();
             yield return SendEventCoroutine(url, data, ++retryAttempt);
             yield break;
         }

@@ -206,7 +206,7 @@ public static class AnalyticsManager
             var eventValues = new Dictionary<string, string>();
             eventValues.Add("Interstitial_Number", _interstitialNumber.ToString());
             eventValues.Add("Player_Level", _playerLevel.ToString());
-            AppsflyerExecuter.instance.SendEvent(analyticsEventAdShown.adType + " Shown", eventValues);
+            AppsflyerExecuter.instance.SendEvent(analyticsEventAdShown.adType + "_shown", eventValues);
         }
     }
 
