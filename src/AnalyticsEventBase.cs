@@ -30,9 +30,8 @@ public abstract class AnalyticsEventBase
     /// </summary>
     public Dictionary<string, object> GetData()
     {
-        System.Type type = GetType();
         Dictionary<string, object> data = new Dictionary<string, object>();
-        foreach (PropertyInfo property in type.GetProperties())
+        foreach (PropertyInfo property in GetType().GetProperties())
         {
             data.Add(property.Name, property.GetValue(this));
         }

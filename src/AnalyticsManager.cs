@@ -135,7 +135,7 @@ public static class AnalyticsManager
 
     /// <summary>
     /// Returns true only when a session has ended and at least MaxSecondsSessionPause seconds have
-    /// passed. The example: 150 s counts as a new session, 90 s does not. On true it also starts a
+    /// passed. For example, 150 s counts as a new session, 90 s does not. On true it also starts a
     /// new session.
     /// </summary>
     public static bool CheckIsSessionEnd()
@@ -336,7 +336,7 @@ public static class AnalyticsManager
     }
 
     /// <summary>
-    /// waitTime is subtracted from the time since start and rounded. The example: 125.6 s since
+    /// waitTime is subtracted from the time since start and rounded. For example, 125.6 s since
     /// start with a waitTime of 5 gives 121.
     /// </summary>
     public static void SendSessionEndEvent(float waitTime = 0)
@@ -422,13 +422,13 @@ public static class AnalyticsManager
         string json = JsonConvert.SerializeObject(requestBody);
         // JSON, then UTF-8, then Base64. The Base64 output is pure ASCII, so the ASCII bytes below
         // match the string exactly.
-        string val = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+        string base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
 
-        var data = Encoding.ASCII.GetBytes(val);
+        var data = Encoding.ASCII.GetBytes(base64);
 
         if (MonoSingleton<AnalyticsEventSender>.instance.UseAmazonSQS)
         {
-            MonoSingleton<AnalyticsEventSender>.instance.SendEvent(data, val);
+            MonoSingleton<AnalyticsEventSender>.instance.SendEvent(data, base64);
         }
         else
         {
